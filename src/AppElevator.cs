@@ -1,0 +1,47 @@
+using System.Security.Principal;
+using System.Windows;
+using System.Diagnostics;
+
+namespace TalsaRo.InAppBrowser
+{
+  public class AppElevator
+  {
+    public AppElevator()
+    {
+      RestartElevatedIfNeeded();
+    }
+
+    /// <summary>
+    /// When not elevated, starts this executable again with the "runas" verb, then shuts the
+    /// current application down. Does nothing when already administrator.
+    /// </summary>
+    public static void RestartElevatedIfNeeded() {
+      if (!IsAdministrator)
+      {
+        string exePath = Process.GetCurrentProcess().MainModule.FileName;
+
+        var proc = new ProcessStartInfo
+        {
+          FileName = exePath,
+          Verb = "runas",
+          UseShellExecute = true
+        };
+
+        // Hidden before the new process starts, so the window does not stay on screen while
+        // shutdown runs.
+        Application.Current.MainWindow?.Hide();
+
+        Process.Start(proc);
+
+        Application.Current.Shutdown();
+      }
+    }
+
+    public static bool IsAdministrator {
+      get {
+        return (new WindowsPrincipal(WindowsIdentity.GetCurrent()))
+          .IsInRole(WindowsBuiltInRole.Administrator);
+      }
+    }
+  }
+}
