@@ -65,8 +65,7 @@ namespace TalsaRo.InAppBrowser
 
     public static int SetOptions(string options)
     {
-      // An exception here, such as a malformed entry, comes back as 0, the same value as success.
-      return CatchAll(() => BrowserController.SetOptions(options), 0);
+      return CatchAll(() => BrowserController.SetOptions(options), -1);
     }
 
     /// <summary>

@@ -57,11 +57,12 @@ namespace TalsaRo.InAppBrowser
         return -1;
 
       // Entries are split by ';' or newline, and each key from its value by ':' or '='. For
-      // example, "Width=800;Height:600" sets two options. An entry without a separator, including
-      // the empty one after a trailing ';', throws on a[1]. Because Select is lazy, entries before
+      // example, "Width=800;Height:600" sets two options. Blank entries, as after a trailing ';', are
+      // skipped. An entry without a separator throws on a[1]. Because Select is lazy, entries before
       // it are already stored. A later key replaces an earlier one.
       var splitOptions = options
         .Split(';', '\n')
+        .Where(e => !string.IsNullOrWhiteSpace(e))
         .Select(e => e.Split(':', '='))
         .Select(a => Tuple.Create(a[0].Trim(), a[1].Trim()));
 

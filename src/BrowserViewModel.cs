@@ -65,14 +65,13 @@ namespace TalsaRo.InAppBrowser
             GoBackCommand = new DelegateCommand<WebBrowser>(browser => browser.GoBack(), browser => browser.CanGoBack);
             GoForwardCommand = new DelegateCommand<WebBrowser>(browser => browser.GoForward(), browser => browser.CanGoForward);
 
-            // This handle is non-zero only once the view's window source exists, so the style
-            // change depends on that having happened before construction.
-            var windowHandle = new WindowInteropHelper(_view).Handle;
+            // EnsureHandle creates the window's handle, which the view has not had before it is shown.
+            var windowHandle = new WindowInteropHelper(_view).EnsureHandle();
             var oldWindowStyle = Native.GetWindowLong(windowHandle, GWL_STYLE);
-            // Clears the minimize and maximize boxes from the window style.
+            // Clears the minimize and maximize boxes from the window style and keeps the system menu.
             oldWindowStyle &= ~WS_MINIMIZEBOX;
             oldWindowStyle &= ~WS_MAXIMIZEBOX;
-            oldWindowStyle &= WS_SYSMENU;
+            oldWindowStyle |= WS_SYSMENU;
             Native.SetWindowLong(windowHandle, GWL_STYLE, oldWindowStyle);
         }
 
