@@ -5,7 +5,7 @@ namespace TalsaRo.InAppBrowser.StyleableWindow
 {
   /// <summary>
   /// Bound buttons ask CanExecute again whenever CommandManager suggests it, so they follow the
-  /// state that the test reads. A parameter that is not a T cannot execute.
+  /// state that the can-execute test reads. A parameter that is not a T cannot execute.
   /// </summary>
   public class DelegateCommand<T> : ICommand
   {
