@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Security.Principal;
 using System.Windows;
 using System.Diagnostics;
@@ -13,7 +14,8 @@ namespace TalsaRo.InAppBrowser
 
     /// <summary>
     /// When not elevated, starts this executable again with the "runas" verb, then shuts the
-    /// current application down. Does nothing when already administrator.
+    /// current application down. Does nothing when already administrator, and keeps the current
+    /// application running, shown, when the elevation prompt is declined.
     /// </summary>
     public static void RestartElevatedIfNeeded() {
       if (!IsAdministrator)
@@ -31,7 +33,17 @@ namespace TalsaRo.InAppBrowser
         // shutdown runs.
         Application.Current.MainWindow?.Hide();
 
-        Process.Start(proc);
+        try
+        {
+          Process.Start(proc);
+        }
+        catch (Win32Exception)
+        {
+          // The new process did not start, as when the elevation prompt is declined, so this
+          // instance keeps running and is shown again.
+          Application.Current.MainWindow?.Show();
+          return;
+        }
 
         Application.Current.Shutdown();
       }

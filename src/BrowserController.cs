@@ -81,14 +81,14 @@ namespace TalsaRo.InAppBrowser
       // the view's Closed handler shuts the dispatcher down, which ends the thread.
       var th = new Thread(() =>
       {
-        // The old view is closed on its own thread, and only once it has rendered.
+        // The old view is closed on its own thread, whether or not it has rendered.
         if (_preloadedView != null && !_preloadedView.Dispatcher.HasShutdownStarted)
         {
           _preloadedView
             ?.Dispatcher
             .Invoke(() =>
                 {
-                  if (!_preloadedView.IsClosed && _preloadedView.IsRendered)
+                  if (!_preloadedView.IsClosed)
                   {
                     _preloadedView.Close();
                   }
@@ -158,6 +158,7 @@ namespace TalsaRo.InAppBrowser
       th.Start();
 
       viewInitialized.WaitOne();
+      viewInitialized.Dispose();
 
       if (waitForLoaded)
       {
