@@ -64,8 +64,8 @@ namespace TalsaRo.InAppBrowser
         var document = Browser.Document;
         var document2 = (IHTMLDocument2)document;
         var document3 = (IHTMLDocument3)document;
-        var body2 = ((IHTMLElement2)document2.body);
-        var root2 = ((IHTMLElement2)document3.documentElement);
+        var body2 = (IHTMLElement2)document2.body;
+        var root2 = (IHTMLElement2)document3.documentElement;
 
         Sugar.guarded(() => { document3.enableDownload = false; });
 
@@ -73,10 +73,10 @@ namespace TalsaRo.InAppBrowser
         {
           Sugar.guarded(() =>
           {
-            var age = Math.Max(body2.scrollWidth, root2.scrollWidth);
-            if (age > Width)
+            var contentWidth = Math.Max(body2.scrollWidth, root2.scrollWidth);
+            if (contentWidth > Width)
             {
-              Width = age;
+              Width = contentWidth;
             }
           });
         }
@@ -85,10 +85,10 @@ namespace TalsaRo.InAppBrowser
         {
           Sugar.guarded(() =>
           {
-            var age = Math.Max(body2.scrollHeight, root2.scrollHeight);
-            if (age > Height)
+            var contentHeight = Math.Max(body2.scrollHeight, root2.scrollHeight);
+            if (contentHeight > Height)
             {
-              Height = age;
+              Height = contentHeight;
             }
           });
         }
@@ -121,9 +121,9 @@ namespace TalsaRo.InAppBrowser
     /// </summary>
     void IBrowserWindow.Refresh()
     {
-      if (DataContext is BrowserViewModel controller)
+      if (DataContext is BrowserViewModel viewModel)
       {
-        Browser.Navigate(controller.CurrentUrl);
+        Browser.Navigate(viewModel.CurrentUrl);
       }
     }
 
