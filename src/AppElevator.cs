@@ -22,7 +22,7 @@ namespace TalsaRo.InAppBrowser
       {
         string exePath = Process.GetCurrentProcess().MainModule.FileName;
 
-        var proc = new ProcessStartInfo
+        var startInfo = new ProcessStartInfo
         {
           FileName = exePath,
           Verb = "runas",
@@ -35,7 +35,7 @@ namespace TalsaRo.InAppBrowser
 
         try
         {
-          Process.Start(proc);
+          Process.Start(startInfo);
         }
         catch (Win32Exception)
         {
@@ -51,7 +51,7 @@ namespace TalsaRo.InAppBrowser
 
     public static bool IsAdministrator {
       get {
-        return (new WindowsPrincipal(WindowsIdentity.GetCurrent()))
+        return new WindowsPrincipal(WindowsIdentity.GetCurrent())
           .IsInRole(WindowsBuiltInRole.Administrator);
       }
     }

@@ -67,12 +67,12 @@ namespace TalsaRo.InAppBrowser
 
             // EnsureHandle creates the window's handle, which the view has not had before it is shown.
             var windowHandle = new WindowInteropHelper(_view).EnsureHandle();
-            var oldWindowStyle = Native.GetWindowLong(windowHandle, GWL_STYLE);
+            var windowStyle = Native.GetWindowLong(windowHandle, GWL_STYLE);
             // Clears the minimize and maximize boxes from the window style and keeps the system menu.
-            oldWindowStyle &= ~WS_MINIMIZEBOX;
-            oldWindowStyle &= ~WS_MAXIMIZEBOX;
-            oldWindowStyle |= WS_SYSMENU;
-            Native.SetWindowLong(windowHandle, GWL_STYLE, oldWindowStyle);
+            windowStyle &= ~WS_MINIMIZEBOX;
+            windowStyle &= ~WS_MAXIMIZEBOX;
+            windowStyle |= WS_SYSMENU;
+            Native.SetWindowLong(windowHandle, GWL_STYLE, windowStyle);
         }
 
         public object ScriptObject
