@@ -80,10 +80,10 @@ namespace TalsaRo.InAppBrowser
       // the top: sin π = 0 and cos π = -1 give left 50, top 0.
       double step = Math.PI * 2 / 10.0;
 
-      void SetPosition(Ellipse ellipse, double posOffSet)
+      void SetPosition(Ellipse ellipse, double slot)
       {
-        ellipse.SetValue(Canvas.LeftProperty, 50 + Math.Sin(offset + posOffSet * step) * 50);
-        ellipse.SetValue(Canvas.TopProperty, 50 + Math.Cos(offset + posOffSet * step) * 50);
+        ellipse.SetValue(Canvas.LeftProperty, 50 + Math.Sin(offset + slot * step) * 50);
+        ellipse.SetValue(Canvas.TopProperty, 50 + Math.Cos(offset + slot * step) * 50);
       }
 
       SetPosition(C0, 0);
