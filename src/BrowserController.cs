@@ -79,7 +79,7 @@ namespace TalsaRo.InAppBrowser
       var viewInitialized = new ManualResetEvent(false);
       // WebBrowser needs an STA thread. Dispatcher.Run at the end keeps this thread pumping until
       // the view's Closed handler shuts the dispatcher down, which ends the thread.
-      var th = new Thread(() =>
+      var thread = new Thread(() =>
       {
         // The old view is closed on its own thread, whether or not it has rendered.
         if (_preloadedView != null && !_preloadedView.Dispatcher.HasShutdownStarted)
@@ -153,9 +153,9 @@ namespace TalsaRo.InAppBrowser
         Dispatcher.Run();
       });
 
-      th.SetApartmentState(ApartmentState.STA);
-      th.IsBackground = true;
-      th.Start();
+      thread.SetApartmentState(ApartmentState.STA);
+      thread.IsBackground = true;
+      thread.Start();
 
       viewInitialized.WaitOne();
       viewInitialized.Dispose();
@@ -273,7 +273,7 @@ namespace TalsaRo.InAppBrowser
             return e.HResult;
           }
 
-          versionNumeric = 8000;
+          versionNumeric = (int)IeVersionCode.IE8;
         }
       }
 
